@@ -959,12 +959,12 @@ namespace Telvovio.Tools.DopisOnline.Proxy {
 			Init(typKonverze, typTisku, dataSoubor, jmenoSouboru, mimeType);
 		}
 		private void Init(Int16 typKonverze, Int16 typTisku, byte[] dataSoubor, string jmenoSouboru, string mimeType) {
-			if (TypTisku < -1 || typTisku > 1) {
+			if (typTisku < -1 || typTisku > 1) {
 				throw new GArgumentOutOfRangeException(24513099, 24513017);
 			}
 			m_nTypTisku = typTisku;
 
-			if (TypKonverze < 0 || TypKonverze > 1) {
+			if (typKonverze < 0 || typKonverze > 1) {
 				throw new GArgumentOutOfRangeException(24513102, 24513018);
 			}
 			m_nTypKonverze = typKonverze;

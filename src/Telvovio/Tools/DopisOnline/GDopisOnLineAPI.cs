@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 using System.Net;
 using System.IO;
@@ -179,13 +180,13 @@ namespace Telvovio.Tools.DopisOnline
                 {
                     return string.Empty;
                 }
-                if (m_sArchivePath.EndsWith("\\")) // Už je zakončená znakem \
+                if (m_sArchivePath.EndsWith(Path.DirectorySeparatorChar)) // Už je zakončená oddělovačem adresářů
                 {
                     return m_sArchivePath;
                 }
-                // The returned path always ends with a backslash, so callers append the file name
-                // directly.
-                return m_sArchivePath + "\\"; // Vždy zakonči cestu znakem "\"
+                // The returned path always ends with the directory separator, so callers append the
+                // file name directly.
+                return m_sArchivePath + Path.DirectorySeparatorChar; // Vždy zakonči cestu oddělovačem adresářů
             }
             set
             {
@@ -398,9 +399,9 @@ namespace Telvovio.Tools.DopisOnline
         public GDopisOnLineAPI(string url, string login, string pwd)
         {
             // This check is needed because ToLower below requires a non-null url.
-            if (url.Length < 0) throw new GArgumentNullException(24513002, "Url");
-            if (login.Length < 0) throw new GArgumentNullException(24513003, "login");
-            if (pwd.Length < 0) throw new GArgumentNullException(24513004, "pwd");
+            if (url == null) throw new GArgumentNullException(24513002, "Url");
+            if (login == null) throw new GArgumentNullException(24513003, "login");
+            if (pwd == null) throw new GArgumentNullException(24513004, "pwd");
 
             // This is a substring test only: any URL that contains "http" anywhere passes.
             if (!url.ToLower().Contains("http"))
@@ -426,13 +427,13 @@ namespace Telvovio.Tools.DopisOnline
         public GDopisOnLineAPI(string url, string login, string pwd,
             string proxy, string proxy_user, string proxy_pass, int proxy_typ_auth)
         {
-            if (url.Length < 0)
+            if (url == null)
                 throw new GArgumentNullException(24513108, "Url");
 
-            if (login.Length < 0) 
+            if (login == null) 
                 throw new GArgumentNullException(24513109, "login");
 
-            if (pwd.Length < 0) 
+            if (pwd == null) 
                 throw new GArgumentNullException(24513110,"pwd");
 
             if (!url.ToLower().Contains("http"))
@@ -473,9 +474,9 @@ namespace Telvovio.Tools.DopisOnline
             {
                 m_sXMLtemp = GTempFiles.GetTempDirectory();
             }
-            if (!m_sXMLtemp.EndsWith("\\"))
+            if (!m_sXMLtemp.EndsWith(Path.DirectorySeparatorChar))
             {
-                m_sXMLtemp = m_sXMLtemp + "\\";
+                m_sXMLtemp = m_sXMLtemp + Path.DirectorySeparatorChar;
             }
 
             DateTime datum_cas = DateTime.Now;
@@ -1434,8 +1435,8 @@ namespace Telvovio.Tools.DopisOnline
 
                         nodeXML = "operace";
                         // Operace
-                        cestaXML = "/dataroot/operace/";
-                        foreach (XmlNode nodeOperace in Root.SelectNodes(nodeXML))
+                        cestaXML = "/dopisonline/zakazka/operace/";
+                        foreach (XmlNode nodeOperace in node.SelectNodes(nodeXML))
                         {
                             // Sada informací o jedné operaci
                             GOperaceInfo operaceInfo = new GOperaceInfo();
@@ -2184,10 +2185,9 @@ namespace Telvovio.Tools.DopisOnline
                     {
                         if (nUzel2.InnerText != null && nUzel2.InnerText != "")
                         {
-                            // The dot is replaced with a comma before Convert.ToDecimal, which
-                            // uses the current culture. "12.50" becomes 12.5 only where the comma
-                            // is the decimal separator.
-                            retObj.CenaPostovne = Convert.ToDecimal(nUzel2.InnerText.ToString().Replace(".", ","));
+                            // A comma is taken as the decimal separator too, and the text is read
+                            // in the invariant culture, so "12.50" and "12,50" are 12.5 everywhere.
+                            retObj.CenaPostovne = Convert.ToDecimal(nUzel2.InnerText.ToString().Replace(",", "."), CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -2201,7 +2201,7 @@ namespace Telvovio.Tools.DopisOnline
                     {
                         if (nUzel2.InnerText != null && nUzel2.InnerText != "")
                         {
-                            retObj.CenaSluzby = Convert.ToDecimal(nUzel2.InnerText.ToString().Replace(".", ","));
+                            retObj.CenaSluzby = Convert.ToDecimal(nUzel2.InnerText.ToString().Replace(",", "."), CultureInfo.InvariantCulture);
                         }
                         else
                         {
