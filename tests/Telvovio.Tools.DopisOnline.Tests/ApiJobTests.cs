@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using DopisOnlineServer;
@@ -13,7 +14,8 @@ using Xunit;
 namespace Telvovio.Tools.DopisOnline.Tests
 {
 	/// <summary>
-	/// One stand-in server for all the jobs: it also holds port 80 for the XRG SSL service.
+	/// One stand-in server for all the jobs: it also holds port 80 for the XRG SSL service, whose
+	/// path is run once here so that XrgCall's 800 ms are not spent on a cold start.
 	/// </summary>
 	public sealed class ServerFixture : IDisposable
 	{
@@ -30,6 +32,10 @@ namespace Telvovio.Tools.DopisOnline.Tests
 			Url = "http://127.0.0.1:" + port;
 			m_oServer = new ApiServer(port, "user", "secret", TextWriter.Synchronized(Output));
 			m_oServer.Start();
+			using (HttpClient client = new HttpClient())
+			{
+				client.PostAsync("http://localhost/wsssl486/ssl.asmx", new StringContent("<warmup/>", Encoding.UTF8, "text/xml")).Result.EnsureSuccessStatusCode();
+			}
 		}
 
 		public void Dispose()
