@@ -123,6 +123,7 @@ namespace DopisOnlineServer
 			}
 			Dictionary<string, string> form = path.EndsWith("donApi.php") ? Multipart(context.Request.ContentType, body) : Form(body);
 			bool loginOk = form.GetValueOrDefault("user") == m_sLogin && form.GetValueOrDefault("password") == m_sPassword;
+			XElement spatnyLogin = Chyba(-1, "Chybné přihlášení");
 			lock (m_oShipments)
 			{
 				switch (path)
@@ -131,7 +132,7 @@ namespace DopisOnlineServer
 						Reply(context, path, Odeslani(form, loginOk));
 						break;
 					case "/dopisonline/donPrehledZak.php":
-						Reply(context, path, loginOk ? Prehled(form) : Chyba(-1, "Chybné přihlášení"));
+						Reply(context, path, loginOk ? Prehled(form) : spatnyLogin);
 						break;
 					case "/dopisonline/podlist.php":
 						PodaciListek(context, path, form, loginOk);
@@ -144,11 +145,11 @@ namespace DopisOnlineServer
 						Reply(context, path, Storno(form, loginOk));
 						break;
 					case "/dopisonline/donVyhodnoceni.php":
-						Reply(context, path, loginOk ? Vyhodnoceni(form) : Chyba(-1, "Chybné přihlášení"));
+						Reply(context, path, loginOk ? Vyhodnoceni(form) : spatnyLogin);
 						break;
 					case "/hak/datovaZpravaDetail.php":
 					case "/hak/downloadSken.php":
-						Reply(context, path, loginOk ? Hkp(form, path.EndsWith("downloadSken.php")) : Chyba(-1, "Chybné přihlášení"));
+						Reply(context, path, loginOk ? Hkp(form, path.EndsWith("downloadSken.php")) : spatnyLogin);
 						break;
 					default:
 						m_oOut.WriteLine("{0} -> 404", path);
@@ -295,7 +296,7 @@ namespace DopisOnlineServer
 		{
 			Shipment s = Najdi(form.GetValueOrDefault("zasilka"));
 			int stav = !loginOk ? -1 : s == null ? -8 : s.Stornovana ? -10 : 0;
-			string popis = new Dictionary<int, string> { { -1, "Chybné přihlášení" }, { -8, "Neznámá zásilka" }, { -10, "Zásilka už je stornována" }, { 0, "Zásilka stornována" } }[stav];
+			string popis = stav == -1 ? "Chybné přihlášení" : stav == -8 ? "Neznámá zásilka" : stav == -10 ? "Zásilka už je stornována" : "Zásilka stornována";
 			if (stav == 0)
 			{
 				s.Stornovana = true;

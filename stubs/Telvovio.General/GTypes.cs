@@ -24,7 +24,7 @@ namespace Telvovio.General
 
 		public static implicit operator GString(string value)
 		{
-			return new GString((ushort)(value == null ? 0 : value.Length)) { m_sValue = value };
+			return new GString(0) { m_sValue = value };
 		}
 
 		public bool IsNullOrEmpty
