@@ -370,10 +370,10 @@ namespace DopisOnlineServer
 		{
 			byte[] xml = body;
 			int priloha = 0;
-			Match boundary = Regex.Match(contentType ?? "", "boundary=\"?([^\";]+)");
-			if (contentType != null && contentType.StartsWith("multipart/related") && boundary.Success)
+			string boundary = Boundary(contentType);
+			if (boundary != null && contentType.StartsWith("multipart/related"))
 			{
-				List<byte[]> parts = Parts(body, boundary.Groups[1].Value).Select(p => p.Content).ToList();
+				List<byte[]> parts = Parts(body, boundary).Select(p => p.Content).ToList();
 				xml = parts[0];
 				priloha = parts.Count > 1 ? parts[1].Length : 0;
 			}
@@ -450,7 +450,7 @@ namespace DopisOnlineServer
 		static Dictionary<string, string> Multipart(string contentType, byte[] body)
 		{
 			Dictionary<string, string> form = new Dictionary<string, string>();
-			foreach ((string headers, byte[] content) in Parts(body, Regex.Match(contentType ?? "", "boundary=\"?([^\";]+)").Groups[1].Value))
+			foreach ((string headers, byte[] content) in Parts(body, Boundary(contentType)))
 			{
 				string name = Regex.Match(headers, "\\bname=\"([^\"]*)\"").Groups[1].Value;
 				Match fileName = Regex.Match(headers, "filename=\"([^\"]*)\"");
@@ -461,6 +461,15 @@ namespace DopisOnlineServer
 				}
 			}
 			return form;
+		}
+
+		/// <summary>
+		/// The boundary named in a multipart Content-Type, or null.
+		/// </summary>
+		static string Boundary(string contentType)
+		{
+			Match boundary = Regex.Match(contentType ?? "", "boundary=\"?([^\";]+)");
+			return boundary.Success ? boundary.Groups[1].Value : null;
 		}
 
 		/// <summary>
