@@ -34,6 +34,7 @@ namespace DopisOnlineServer
 		readonly List<Shipment> m_oShipments = new List<Shipment>();
 		readonly XElement m_oCiselniky = XElement.Load(Path.Combine(AppContext.BaseDirectory, "ciselniky.xml"));
 		Thread m_oThread;
+		volatile bool m_bStopped;
 
 		class Shipment
 		{
@@ -78,6 +79,7 @@ namespace DopisOnlineServer
 
 		public void Dispose()
 		{
+			m_bStopped = true;
 			m_oListener.Close();
 		}
 
@@ -90,7 +92,7 @@ namespace DopisOnlineServer
 				{
 					context = m_oListener.GetContext();
 				}
-				catch (Exception) when (!m_oListener.IsListening)
+				catch (Exception) when (m_bStopped || !m_oListener.IsListening)
 				{
 					return;
 				}
