@@ -104,12 +104,14 @@ namespace Telvovio.Tools.DopisOnline.Tests
 		public void SendsReadyFileWithAndWithoutDuplicateCheck()
 		{
 			byte[] pdf = MiniPdf.Create("Vlastni " + Guid.NewGuid(), "2");
-			GOdeslaniResponse first = m_oApi.OdeslaniZasilky(ReadyFile(pdf), "", File.OpenRead(ReadyFile(pdf)));
+			string ready = ReadyFile(pdf);
+			GOdeslaniResponse first = m_oApi.OdeslaniZasilky(ready, "", File.OpenRead(ready));
 			GOdeslaniResponse duplicate = m_oApi.OdeslaniZasilky(ReadyFile(pdf), "", File.OpenRead(ReadyFile(pdf)), true);
 			GOdeslaniResponse again = m_oApi.OdeslaniZasilky(ReadyFile(pdf), "", File.OpenRead(ReadyFile(pdf)));
 
 			Assert.Equal((first.IdZasilky.ToString(), first.PodaciCislo.ToString(), "1"), (duplicate.IdZasilky.ToString(), duplicate.PodaciCislo.ToString(), duplicate.PocetListu.ToString()));
 			Assert.NotEqual(first.IdZasilky.ToString(), again.IdZasilky.ToString());
+			Assert.True(File.Exists(ready), "the caller's own file is kept");
 		}
 
 		[Fact]

@@ -64,6 +64,11 @@ namespace Telvovio.Tools.DopisOnline
         /// </summary>
         private int m_nTypAuth = 0;
         private string m_sArchivePath = "";
+        /// <summary>
+        /// The request file that OdeslaniZasilky(requestObj) wrote. Only this file is deleted after
+        /// sending, never a file handed in by the caller.
+        /// </summary>
+        private string m_sGenerovanyRequest = "";
         private IGLogEngine m_oLogEngine;
 
         /// <summary>
@@ -327,9 +332,9 @@ namespace Telvovio.Tools.DopisOnline
         /// <returns>Data požadavku bez hesla</returns>
         private string PostDataProLog(string postData)
         {
-            // This masks only the exact "password=<pwd>" text. The password is otherwise left as
-            // it is in the log.
-            return postData.Replace("password=" + m_sPwd, "password=***");
+            // This masks only the exact "password=<URL encoded pwd>" text. The password is
+            // otherwise left as it is in the log.
+            return postData.Replace("password=" + WebUtility.UrlEncode(m_sPwd), "password=***");
         }
 
         /// <summary>Vyhodnotí API chybovou odpověď</summary>
@@ -493,11 +498,12 @@ namespace Telvovio.Tools.DopisOnline
                 m_sRequestSouborCesta = m_sXMLtemp + "Odeslani." + SXSZasilky.Trim() + ".Request.xml";
             }
             Log.Debug(" - cesta ke XML requestu:" + m_sRequestSouborCesta);
+            XmlTextWriter XMLobsah = null;
             try
             {
                 // The XML is written to disk first and then reopened as a read stream, because the
                 // inner overload takes a file name and a stream.
-                XmlTextWriter XMLobsah = new XmlTextWriter(m_sRequestSouborCesta, System.Text.Encoding.UTF8);
+                XMLobsah = new XmlTextWriter(m_sRequestSouborCesta, System.Text.Encoding.UTF8);
                 XMLobsah.WriteStartDocument();
                 XMLobsah.WriteStartElement("dataroot");
 
@@ -739,6 +745,8 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
+                // The request file is closed so that it is not left open and locked.
+                if (XMLobsah != null) XMLobsah.Close();
                 // Any failure while building the file is reported under one code. The original
                 // exception is kept as the inner exception.
                 throw new GException(24513054, 24513012, exp);
@@ -746,6 +754,7 @@ namespace Telvovio.Tools.DopisOnline
             Log.Debug("OdeslaniZasilky(requestObj) - END");
 
             // Shipments built from a structure always ask the server to check for duplicates.
+            m_sGenerovanyRequest = m_sRequestSouborCesta;
             return OdeslaniZasilky(m_sRequestSouborCesta, m_sParSymbol, m_sXMLStreamSouboru, true);
         }
 
@@ -878,9 +887,10 @@ namespace Telvovio.Tools.DopisOnline
             {
                 Log.Debug(string.Format("Archivace selhala. {0}\n", exp.Message));
             }
+            HttpWebResponse Response = null;
             try
             {
-                HttpWebResponse Response = (HttpWebResponse)RequestToSend.GetResponse();
+                Response = (HttpWebResponse)RequestToSend.GetResponse();
                 // Only status 200 is parsed. Any other status leaves retObj null, and the method
                 // returns null without an error.
                 if (Response.StatusCode == HttpStatusCode.OK)
@@ -1113,17 +1123,16 @@ namespace Telvovio.Tools.DopisOnline
                 }
                 try
                 {
-                    // The request file is deleted only when archiving is off. With archiving on,
-                    // the generated XML stays in the archive directory. When the file came from a
-                    // caller, origPath is that caller's file.
-                    if (ArchivePath.Length < 1)
+                    // The request file is deleted only when archiving is off and this instance
+                    // generated it. With archiving on, the generated XML stays in the archive
+                    // directory, and a file that came from a caller is always kept.
+                    if (ArchivePath.Length < 1 && origPath == m_sGenerovanyRequest)
                         File.Delete(origPath);
                 }
                 catch (Exception f)
                 {
                     Log.Debug("OdeslaniZasilky() DELETE RequestFile [" + origPath + "]:" + f.Message);
                 }
-                Response.Close();
             }
             catch (GException)
             {
@@ -1138,6 +1147,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             finally
             {
+                if (Response != null) Response.Close();
                 RequestToSend = null;
             }
             Log.Debug("OdeslaniZasilky(s,s,stream) - END");
@@ -1206,12 +1216,12 @@ namespace Telvovio.Tools.DopisOnline
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
             RequestToSend.Method = "POST";
 
-            // The values are inserted without URL encoding, so login, password and id must not
-            // contain '&', '=' or '%' or characters outside ASCII.
-            string postData = string.Format("user={0}&password={1}&zasilka={2}&datum={3}{4}", m_sLogin, m_sPwd, m_sIDzasilky, m_sDate, m_sGenerovatStavy);
+            // The values are URL encoded, so '&', '=', '+', '%' and characters outside ASCII reach
+            // the server as they are.
+            string postData = string.Format("user={0}&password={1}&zasilka={2}&datum={3}{4}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(m_sIDzasilky), m_sDate, m_sGenerovatStavy);
             Log.Debug("PrehledZasilek() REQUEST:\n" + PostDataProLog(postData));
 
-            // Encoding.ASCII turns any non-ASCII character into '?'.
+            // After URL encoding the form is plain ASCII.
             byte[] _post = Encoding.ASCII.GetBytes(postData);
             RequestToSend.ContentLength = _post.Length;
 
@@ -1240,6 +1250,7 @@ namespace Telvovio.Tools.DopisOnline
                         sResponse);
                     Log.Debug("PrehledZasilek() RESPONSE:\n" + sResponse);
                 }
+                Response.Close();
             }
             catch (Exception exp)
             {
@@ -1526,7 +1537,7 @@ namespace Telvovio.Tools.DopisOnline
             RequestToSend.Method = "POST";
 
             // typvystupu=S is sent as a fixed value on every call.
-            string postData = string.Format("user={0}&password={1}&podcislo={2}&typvystupu=S", m_sLogin, m_sPwd, podaciCislo.BaseValueTrimmed);
+            string postData = string.Format("user={0}&password={1}&podcislo={2}&typvystupu=S", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(podaciCislo.BaseValueTrimmed));
 
             byte[] _post = Encoding.ASCII.GetBytes(postData);
             RequestToSend.ContentLength = _post.Length;
@@ -1578,6 +1589,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             finally
             {
+                if (Response != null) Response.Close();
                 RequestToSend = null;
             }
             Log.Debug("PodaciListek() RESPONSE:\nStream o délce {0}b.", sResponseStream.Length);
@@ -1649,6 +1661,7 @@ namespace Telvovio.Tools.DopisOnline
                         sResponse);
                     Log.Debug("CiselnikTypu() RESPONSE:\n{0}", sResponse);
                 }
+                Response.Close();
             }
             catch (Exception exp)
             {
@@ -1743,8 +1756,8 @@ namespace Telvovio.Tools.DopisOnline
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
             RequestToSend.Method = "POST";
 
-            // typ=1 is sent as a fixed value. The id is trimmed and not URL encoded.
-            string postData = string.Format("user={0}&password={1}&typ=1&zasilka={2}", m_sLogin, m_sPwd, idZasilky.BaseValueTrimmed);
+            // typ=1 is sent as a fixed value. The id is trimmed and URL encoded.
+            string postData = string.Format("user={0}&password={1}&typ=1&zasilka={2}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(idZasilky.BaseValueTrimmed));
             byte[] _post = Encoding.ASCII.GetBytes(postData);
             RequestToSend.ContentLength = _post.Length;
 
@@ -1774,6 +1787,7 @@ namespace Telvovio.Tools.DopisOnline
                         sResponse);
                     Log.Debug("StornoZasilky() RESPONSE:\n{0}", sResponse);
                 }
+                Response.Close();
             }
             catch (Exception exp)
             {
@@ -1852,7 +1866,7 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Here the shipment id goes in the order field, while the other calls use zasilka.
-            string postData = string.Format("user={0}&password={1}&typ=1&order={2}", m_sLogin, m_sPwd, idZasilky.BaseValueTrimmed);
+            string postData = string.Format("user={0}&password={1}&typ=1&order={2}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(idZasilky.BaseValueTrimmed));
             byte[] _post = Encoding.ASCII.GetBytes(postData);
             RequestToSend.ContentLength = _post.Length;
 
@@ -1882,6 +1896,7 @@ namespace Telvovio.Tools.DopisOnline
                         sResponse);
                     Log.Debug("VyhodnoceniZasilky() RESPONSE:\n{0}", sResponse);
                 }
+                Response.Close();
             }
             catch (Exception exp)
             {
@@ -2084,9 +2099,9 @@ namespace Telvovio.Tools.DopisOnline
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
             RequestToSend.Method = "POST";
 
-            string postData = string.Format("user={0}&password={1}&dmID={2}", m_sLogin, m_sPwd, dmID.BaseValueTrimmed);
+            string postData = string.Format("user={0}&password={1}&dmID={2}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(dmID.BaseValueTrimmed));
             if (!pobockaNazev.IsNullOrEmpty)
-                postData = string.Format("user={0}&password={1}&dmID={2}&pobocka={3}", m_sLogin, m_sPwd, dmID.BaseValueTrimmed, pobockaNazev.BaseValueTrimmed);
+                postData = string.Format("user={0}&password={1}&dmID={2}&pobocka={3}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(dmID.BaseValueTrimmed), WebUtility.UrlEncode(pobockaNazev.BaseValueTrimmed));
 
             byte[] _post = Encoding.ASCII.GetBytes(postData);
             RequestToSend.ContentLength = _post.Length;
@@ -2118,6 +2133,7 @@ namespace Telvovio.Tools.DopisOnline
                         sResponse);
                     Log.Debug("HkpStavZasilky() RESPONSE:\n{0}", sResponse);
                 }
+                Response.Close();
             }
             catch (Exception exp)
             {
@@ -2315,9 +2331,9 @@ namespace Telvovio.Tools.DopisOnline
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
             RequestToSend.Method = "POST";
 
-            string postData = string.Format("user={0}&password={1}&dmID={2}", m_sLogin, m_sPwd, dmID.BaseValueTrimmed);
+            string postData = string.Format("user={0}&password={1}&dmID={2}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(dmID.BaseValueTrimmed));
             if (!pobockaNazev.IsNullOrEmpty)
-                postData = string.Format("user={0}&password={1}&dmID={2}&pobocka={3}", m_sLogin, m_sPwd, dmID.BaseValueTrimmed, pobockaNazev.BaseValueTrimmed);
+                postData = string.Format("user={0}&password={1}&dmID={2}&pobocka={3}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(dmID.BaseValueTrimmed), WebUtility.UrlEncode(pobockaNazev.BaseValueTrimmed));
 
             byte[] _post = Encoding.ASCII.GetBytes(postData);
             RequestToSend.ContentLength = _post.Length;
@@ -2347,6 +2363,7 @@ namespace Telvovio.Tools.DopisOnline
                     ArchiveResponse("HkpStazeniSkenu", "", sResponse);
                     Log.Debug("HkpStazeniSkenu() RESPONSE:\n{0}", sResponse);
                 }
+                Response.Close();
             }
             catch (Exception exp)
             {
