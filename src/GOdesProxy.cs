@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Telvovio.General;
-using Telvovio.General.ApplicationInterface;
 
 namespace Telvovio.Tools.DopisOnline.Proxy {
 	/// <summary>
@@ -401,7 +400,7 @@ namespace Telvovio.Tools.DopisOnline.Proxy {
 			string doplnInfoOdes2, string doplnInfoOdes3, string oznaceniPis1, string oznaceniPis2, string oznaceniPis3, List<GOdesSoubor> soubory) {
 
 			// Only values of 1 and above are accepted. Zero and negative numbers throw.
-			if (typVyplatneho < 1 || typVyplatneho > System.Int32.MaxValue) {
+			if (typVyplatneho < 1 || typVyplatneho > Int32.MaxValue) {
 				throw new GArgumentOutOfRangeException(24513025, "typVyplatneho");
 			}
 			m_nTypVyplatneho = typVyplatneho;

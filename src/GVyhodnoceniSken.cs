@@ -1,5 +1,3 @@
-using System;
-
 using Telvovio.General;
 
 namespace Telvovio.Tools.DopisOnline.Proxy

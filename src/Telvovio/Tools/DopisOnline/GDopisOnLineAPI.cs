@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Net;
 using System.IO;
 
-using System.Security.Cryptography;
 using System.Xml;
 using Telvovio.General;
 using Telvovio.General.ApplicationServer;
@@ -489,7 +488,7 @@ namespace Telvovio.Tools.DopisOnline
             // Without a shipment identifier the file name uses time and milliseconds. With one,
             // the name is fixed, so sending the same identifier again overwrites the earlier
             // request file.
-            if (SXSZasilky == null || SXSZasilky == "" || SXSZasilky == "" || SXSZasilky.Trim() == "")
+            if (SXSZasilky == null || SXSZasilky == "" || SXSZasilky.Trim() == "")
             {
                 m_sRequestSouborCesta = m_sXMLtemp + "Odeslani." + datum_cas.ToString(m_sArchiveTimeFormat) + "." + m_sParSymbol + ".Request.xml";
             }
@@ -503,7 +502,7 @@ namespace Telvovio.Tools.DopisOnline
             {
                 // The XML is written to disk first and then reopened as a read stream, because the
                 // inner overload takes a file name and a stream.
-                XMLobsah = new XmlTextWriter(m_sRequestSouborCesta, System.Text.Encoding.UTF8);
+                XMLobsah = new XmlTextWriter(m_sRequestSouborCesta, Encoding.UTF8);
                 XMLobsah.WriteStartDocument();
                 XMLobsah.WriteStartElement("dataroot");
 
@@ -514,7 +513,7 @@ namespace Telvovio.Tools.DopisOnline
                 XMLobsah.WriteEndElement();
 
                 XMLobsah.WriteStartElement("typtisku");
-                XMLobsah.WriteValue((int)requestObj.TypTisku);
+                XMLobsah.WriteValue(requestObj.TypTisku);
                 XMLobsah.WriteEndElement();
 
                 // Boolean flags are sent as 0/1 integers, not as true/false.
@@ -537,10 +536,10 @@ namespace Telvovio.Tools.DopisOnline
                 XMLobsah.WriteEndElement();
 
                 XMLobsah.WriteStartElement("typods");
-                XMLobsah.WriteValue((int)requestObj.TypOds);
+                XMLobsah.WriteValue(requestObj.TypOds);
                 XMLobsah.WriteEndElement();
                 XMLobsah.WriteStartElement("typadr");
-                XMLobsah.WriteValue((int)requestObj.TypAdr);
+                XMLobsah.WriteValue(requestObj.TypAdr);
                 XMLobsah.WriteEndElement();
                 XMLobsah.WriteStartElement("odsid");
                 XMLobsah.WriteValue(requestObj.OdsId);
@@ -685,7 +684,7 @@ namespace Telvovio.Tools.DopisOnline
                 XMLobsah.WriteValue(requestObj.SluzbyVycet);
                 XMLobsah.WriteEndElement();
                 XMLobsah.WriteStartElement("typ_vyhodnoceni");
-                XMLobsah.WriteValue((int)requestObj.TypVyhodnoceni);
+                XMLobsah.WriteValue(requestObj.TypVyhodnoceni);
                 XMLobsah.WriteEndElement();
                 XMLobsah.WriteStartElement("nahradni_adresat");
                 XMLobsah.WriteValue(requestObj.NahradniAdresat);
@@ -726,7 +725,7 @@ namespace Telvovio.Tools.DopisOnline
                     if (item.TypTisku != -1)
                     {
                         XMLobsah.WriteStartElement("typtisku");
-                        XMLobsah.WriteValue((int)item.TypTisku);
+                        XMLobsah.WriteValue(item.TypTisku);
                         XMLobsah.WriteEndElement();
                     }
                     XMLobsah.WriteStartElement("dataSoubor");
@@ -815,7 +814,7 @@ namespace Telvovio.Tools.DopisOnline
 
             // The factory receives this instance as IGHttpProxyFactory, which is how the proxy
             // settings from the constructor reach the request.
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             RequestToSend.ContentType = "multipart/form-data; boundary=" + sufix;
@@ -1199,8 +1198,6 @@ namespace Telvovio.Tools.DopisOnline
                 throw new GNonFatalException(24513014, 24513009);
             }
 
-            Stream sRequestStream = null;
-            Stream sResponseStream = new MemoryStream();
             string sResponse = "";
 
 
@@ -1209,7 +1206,7 @@ namespace Telvovio.Tools.DopisOnline
             string Url1 = CreateUrl(DopisOnlineMethodsEnum.PrehledZasilek);
             // It will create web request
             // Create a new WebReqeust defualt
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             // Set some forms to here
@@ -1521,15 +1518,13 @@ namespace Telvovio.Tools.DopisOnline
             // The receipt number is required and is trimmed before sending.
             if (podaciCislo == null || podaciCislo.IsNullOrEmpty) throw new GArgumentNullException(24513021, "podaciCislo");
 
-            Stream sRequestStream = new MemoryStream();
-            Stream sResponseStream_New = null;
 
             // Create URL
             string Url1 = CreateUrl(DopisOnlineMethodsEnum.PodaciListek);
 
             // It will create web request
             // Create a new WebReqeust defualt
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             // Set some forms to here
@@ -1568,7 +1563,7 @@ namespace Telvovio.Tools.DopisOnline
 
                         string sArchiviPdfFile = ArchivePath + "PodaciListek." + LocalTimeNow.ToString(m_sArchiveTimeFormat) + "." + LocalTimeNow.ToString(m_sParSymbolDefault) + ".Response.pdf";
                         Log.Debug("PodaciListek() RESPONSE v:{0}", sArchiviPdfFile);
-                        using (FileStream fs = System.IO.File.Create(sArchiviPdfFile))
+                        using (FileStream fs = File.Create(sArchiviPdfFile))
                         {
                             Response.GetResponseStream().CopyTo(fs);
                         } 
@@ -1610,9 +1605,7 @@ namespace Telvovio.Tools.DopisOnline
 
             CiselnikyDataSet DataSetVolanyCiselnik = new CiselnikyDataSet();
 
-            string sCiselnikTypu = (typCiselniku).ToString();
-            Stream sRequestStream = new MemoryStream();
-            Stream sResponseStream = new MemoryStream();
+            string sCiselnikTypu = typCiselniku.ToString();
             string sResponse = "";
 
 
@@ -1622,7 +1615,7 @@ namespace Telvovio.Tools.DopisOnline
 
             // It will create web request
             // Create a new WebReqeust defualt
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             // Set some forms to here
@@ -1738,8 +1731,6 @@ namespace Telvovio.Tools.DopisOnline
 
             if (idZasilky == null || idZasilky.IsNullOrEmpty) throw new GArgumentNullException(24513086, "idZasilky");
 
-            Stream sRequestStream = new MemoryStream();
-            Stream sResponseStream = new MemoryStream();
             string sResponse = "";
 
 
@@ -1749,7 +1740,7 @@ namespace Telvovio.Tools.DopisOnline
 
             // It will create web request
             // Create a new WebReqeust defualt
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             // Set some forms to here
@@ -1851,13 +1842,11 @@ namespace Telvovio.Tools.DopisOnline
 
             if (idZasilky == null || idZasilky.IsNullOrEmpty) throw new GArgumentNullException(24513087, "idZasilky");
 
-            Stream sRequestStream = new MemoryStream();
-            Stream sResponseStream = new MemoryStream();
             string sResponse = "";
 
             string Url1 = CreateUrl(DopisOnlineMethodsEnum.Vyhodnoceni);
 
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             // Set some forms to here
@@ -2078,11 +2067,9 @@ namespace Telvovio.Tools.DopisOnline
 
             // A null branch is replaced by an empty GString, so the IsNullOrEmpty test below
             // works. The branch is sent only when it is non-empty.
-            if (pobockaNazev == null) pobockaNazev = new GString((ushort)10);
+            if (pobockaNazev == null) pobockaNazev = new GString(10);
             if (dmID == null || dmID.IsNullOrEmpty) throw new GArgumentNullException(24513088, "dmID");
 
-            Stream sRequestStream = new MemoryStream();
-            Stream sResponseStream = new MemoryStream();
             string sResponse = "";
 
 
@@ -2092,7 +2079,7 @@ namespace Telvovio.Tools.DopisOnline
 
             // It will create web request
             // Create a new WebReqeust defualt
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
 
             // Set some forms to here
@@ -2203,7 +2190,7 @@ namespace Telvovio.Tools.DopisOnline
                         {
                             // A comma is taken as the decimal separator too, and the text is read
                             // in the invariant culture, so "12.50" and "12,50" are 12.5 everywhere.
-                            retObj.CenaPostovne = Convert.ToDecimal(nUzel2.InnerText.ToString().Replace(",", "."), CultureInfo.InvariantCulture);
+                            retObj.CenaPostovne = Convert.ToDecimal(nUzel2.InnerText.Replace(",", "."), CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -2217,7 +2204,7 @@ namespace Telvovio.Tools.DopisOnline
                     {
                         if (nUzel2.InnerText != null && nUzel2.InnerText != "")
                         {
-                            retObj.CenaSluzby = Convert.ToDecimal(nUzel2.InnerText.ToString().Replace(",", "."), CultureInfo.InvariantCulture);
+                            retObj.CenaSluzby = Convert.ToDecimal(nUzel2.InnerText.Replace(",", "."), CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -2303,11 +2290,9 @@ namespace Telvovio.Tools.DopisOnline
         {
             Log.Debug("HkpStazeniSkenu() - START");
 
-            if (pobockaNazev == null) pobockaNazev = new GString((ushort)10);
+            if (pobockaNazev == null) pobockaNazev = new GString(10);
             if (dmID == null || dmID.IsNullOrEmpty) throw new GArgumentNullException(24513093, "dmID");
 
-            Stream sRequestStream = new MemoryStream();
-            Stream sResponseStream = new MemoryStream();
             string sResponse = "";
 
 
@@ -2321,7 +2306,7 @@ namespace Telvovio.Tools.DopisOnline
             // is going to be over a secure link
             // It will create web request
             // Create a new WebReqeust defualt
-            Telvovio.General.IGHttpClientFactory cf = GServiceCatalog.Mediate<Telvovio.General.IGHttpClientFactory>();
+            IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
             // This sets a process-wide ServicePointManager default, so every later request in the
             // process is also sent without Expect: 100-continue.
             ServicePointManager.Expect100Continue = false;
@@ -2544,7 +2529,7 @@ namespace Telvovio.Tools.DopisOnline
                 Log.Debug("XrgCall - RESPONSE");
                 Log.Debug(responseXmlDoc.OuterXml);
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 throw ex;
             }
@@ -2626,7 +2611,6 @@ namespace Telvovio.Tools.DopisOnline
                     {
                         Log.Debug("HkpStavZasilky() Nastavení proxy - TypAuth == 2");
 
-                        ShoudBeProxy.Credentials = CredentialCache.DefaultCredentials;
                         ShoudBeProxy.Credentials = CredentialCache.DefaultCredentials;
                         return ShoudBeProxy;
                     }
