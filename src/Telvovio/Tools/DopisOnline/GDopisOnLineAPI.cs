@@ -225,46 +225,46 @@ namespace Telvovio.Tools.DopisOnline
             // m_sUrl already ends with one.
             Log.Debug("CreateUrl() - START");
 
-            StringBuilder errMsg = new StringBuilder();
-            errMsg.Append(m_sUrl);
+            StringBuilder url = new StringBuilder();
+            url.Append(m_sUrl);
 
-            if (!errMsg.ToString().EndsWith("/"))
+            if (!url.ToString().EndsWith("/"))
             {
-                errMsg.Append("/");
+                url.Append("/");
             }
 
             switch (operaceAPI)
             {
                 case DopisOnlineMethodsEnum.Odeslani:
-                    errMsg.Append(m_csAPIOdeslani);
+                    url.Append(m_csAPIOdeslani);
                     break;
 
                 case DopisOnlineMethodsEnum.PrehledZasilek:
-                    errMsg.Append(m_csAPIPrehledZasilek);
+                    url.Append(m_csAPIPrehledZasilek);
                     break;
 
                 case DopisOnlineMethodsEnum.PodaciListek:
-                    errMsg.Append(m_csAPIPodaciListek);
+                    url.Append(m_csAPIPodaciListek);
                     break;
 
                 case DopisOnlineMethodsEnum.Ciselnik:
-                    errMsg.Append(m_csAPICiselnik);
+                    url.Append(m_csAPICiselnik);
                     break;
 
                 case DopisOnlineMethodsEnum.Storno:
-                    errMsg.Append(m_csAPIStorno);
+                    url.Append(m_csAPIStorno);
                     break;
 
                 case DopisOnlineMethodsEnum.Vyhodnoceni:
-                    errMsg.Append(m_csAPIVyhodnoceni);
+                    url.Append(m_csAPIVyhodnoceni);
                     break;
 
                 case DopisOnlineMethodsEnum.HkpStavZasilky:
-                    errMsg.Append(m_csAPIHkpStavZasilky);
+                    url.Append(m_csAPIHkpStavZasilky);
                     break;
 
                 case DopisOnlineMethodsEnum.HkpStazeniSkenu:
-                    errMsg.Append(m_csAPIHkpStazeniSkenu);
+                    url.Append(m_csAPIHkpStazeniSkenu);
                     break;
 
                 default:
@@ -272,8 +272,8 @@ namespace Telvovio.Tools.DopisOnline
                     // here.
                     throw new GNotImplementedException(24513001, 24513001);
             }
-            Log.Debug("CreateUrl():" + errMsg.ToString());
-            return errMsg.ToString();
+            Log.Debug("CreateUrl():" + url.ToString());
+            return url.ToString();
         }
 
         /// <summary>
@@ -468,41 +468,41 @@ namespace Telvovio.Tools.DopisOnline
             // A null request is rejected before any temporary file is created.
             if (requestObj == null) throw new GArgumentNullException(24513024, "requestObj");
 
-            string m_sXMLtemp = ArchivePath;
-            string m_sRequestSouborCesta = "";
-            FileStream m_sXMLStreamSouboru = null;
-            string m_sParSymbol = "";
+            string sXMLAdresar = ArchivePath;
+            string sRequestSouborCesta = "";
+            FileStream sXMLStreamSouboru = null;
+            string sParSymbol = "";
             // Without an archive path the generated request XML goes to the temp directory, and
             // the inner overload deletes it after a response is received.
             if (ArchivePath.Length == 0)
             {
-                m_sXMLtemp = GTempFiles.GetTempDirectory();
+                sXMLAdresar = GTempFiles.GetTempDirectory();
             }
-            if (!m_sXMLtemp.EndsWith(Path.DirectorySeparatorChar))
+            if (!sXMLAdresar.EndsWith(Path.DirectorySeparatorChar))
             {
-                m_sXMLtemp = m_sXMLtemp + Path.DirectorySeparatorChar;
+                sXMLAdresar = sXMLAdresar + Path.DirectorySeparatorChar;
             }
 
             DateTime datum_cas = DateTime.Now;
-            m_sParSymbol = datum_cas.ToString(m_sParSymbolDefault);
+            sParSymbol = datum_cas.ToString(m_sParSymbolDefault);
             // Without a shipment identifier the file name uses time and milliseconds. With one,
             // the name is fixed, so sending the same identifier again overwrites the earlier
             // request file.
             if (SXSZasilky == null || SXSZasilky == "" || SXSZasilky.Trim() == "")
             {
-                m_sRequestSouborCesta = m_sXMLtemp + "Odeslani." + datum_cas.ToString(m_sArchiveTimeFormat) + "." + m_sParSymbol + ".Request.xml";
+                sRequestSouborCesta = sXMLAdresar + "Odeslani." + datum_cas.ToString(m_sArchiveTimeFormat) + "." + sParSymbol + ".Request.xml";
             }
             else
             {
-                m_sRequestSouborCesta = m_sXMLtemp + "Odeslani." + SXSZasilky.Trim() + ".Request.xml";
+                sRequestSouborCesta = sXMLAdresar + "Odeslani." + SXSZasilky.Trim() + ".Request.xml";
             }
-            Log.Debug(" - cesta ke XML requestu:" + m_sRequestSouborCesta);
+            Log.Debug(" - cesta ke XML requestu:" + sRequestSouborCesta);
             XmlTextWriter XMLobsah = null;
             try
             {
                 // The XML is written to disk first and then reopened as a read stream, because the
                 // inner overload takes a file name and a stream.
-                XMLobsah = new XmlTextWriter(m_sRequestSouborCesta, Encoding.UTF8);
+                XMLobsah = new XmlTextWriter(sRequestSouborCesta, Encoding.UTF8);
                 XMLobsah.WriteStartDocument();
                 XMLobsah.WriteStartElement("dataroot");
 
@@ -517,22 +517,22 @@ namespace Telvovio.Tools.DopisOnline
                 XMLobsah.WriteEndElement();
 
                 // Boolean flags are sent as 0/1 integers, not as true/false.
-                short m_nPomocna_Int = 0;
+                short nPriznak = 0;
                 if (requestObj.ObalkaC4)
                 {
-                    m_nPomocna_Int = 1;
+                    nPriznak = 1;
                 }
                 XMLobsah.WriteStartElement("obalkac4");
-                XMLobsah.WriteValue(m_nPomocna_Int);
+                XMLobsah.WriteValue(nPriznak);
                 XMLobsah.WriteEndElement();
 
-                m_nPomocna_Int = 0;
+                nPriznak = 0;
                 if (requestObj.TiskPoukazky)
                 {
-                    m_nPomocna_Int = 1;
+                    nPriznak = 1;
                 }
                 XMLobsah.WriteStartElement("tiskpoukazky");
-                XMLobsah.WriteValue(m_nPomocna_Int);
+                XMLobsah.WriteValue(nPriznak);
                 XMLobsah.WriteEndElement();
 
                 XMLobsah.WriteStartElement("typods");
@@ -672,13 +672,13 @@ namespace Telvovio.Tools.DopisOnline
                     XMLobsah.WriteEndElement();
                     XMLobsah.WriteEndElement();
                 }
-                m_nPomocna_Int = 0;
+                nPriznak = 0;
                 if (requestObj.UredniPsani)
                 {
-                    m_nPomocna_Int = 1;
+                    nPriznak = 1;
                 }
                 XMLobsah.WriteStartElement("uredni_psani");
-                XMLobsah.WriteValue(m_nPomocna_Int);
+                XMLobsah.WriteValue(nPriznak);
                 XMLobsah.WriteEndElement();
                 XMLobsah.WriteStartElement("sluzby");
                 XMLobsah.WriteValue(requestObj.SluzbyVycet);
@@ -740,7 +740,7 @@ namespace Telvovio.Tools.DopisOnline
                 XMLobsah.Close();
                 // Ownership of this stream passes to the inner overload, which closes it after
                 // copying.
-                m_sXMLStreamSouboru = new FileStream(m_sRequestSouborCesta, FileMode.Open, FileAccess.Read);
+                sXMLStreamSouboru = new FileStream(sRequestSouborCesta, FileMode.Open, FileAccess.Read);
             }
             catch (Exception exp)
             {
@@ -753,8 +753,8 @@ namespace Telvovio.Tools.DopisOnline
             Log.Debug("OdeslaniZasilky(requestObj) - END");
 
             // Shipments built from a structure always ask the server to check for duplicates.
-            m_sGenerovanyRequest = m_sRequestSouborCesta;
-            return OdeslaniZasilky(m_sRequestSouborCesta, m_sParSymbol, m_sXMLStreamSouboru, true);
+            m_sGenerovanyRequest = sRequestSouborCesta;
+            return OdeslaniZasilky(sRequestSouborCesta, sParSymbol, sXMLStreamSouboru, true);
         }
 
         /// <summary>
@@ -803,21 +803,21 @@ namespace Telvovio.Tools.DopisOnline
             string sResponse = "";
 
             // Create a URl depending on the service type
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.Odeslani);
+            string url = CreateUrl(DopisOnlineMethodsEnum.Odeslani);
             // Create Boundary Separator
-            string sufix = "----------------------------" + DateTime.Now.Ticks.ToString("x");
+            string boundary = "----------------------------" + DateTime.Now.Ticks.ToString("x");
 
             // Create a Separator for file
-            byte[] separator = Encoding.ASCII.GetBytes("\r\n--" + sufix + "\r\n");
+            byte[] separator = Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
             // Create End Separator
-            byte[] en_separator = Encoding.ASCII.GetBytes("\r\n--" + sufix + "--\r\n");
+            byte[] en_separator = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
 
             // The factory receives this instance as IGHttpProxyFactory, which is how the proxy
             // settings from the constructor reach the request.
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
-            RequestToSend.ContentType = "multipart/form-data; boundary=" + sufix;
+            RequestToSend.ContentType = "multipart/form-data; boundary=" + boundary;
             RequestToSend.Method = "POST";
             RequestToSend.KeepAlive = true;
             // The service authenticates through the user and password form fields written below.
@@ -825,17 +825,17 @@ namespace Telvovio.Tools.DopisOnline
             RequestToSend.Credentials = CredentialCache.DefaultCredentials;
 
             // Login - tady diakritika nesmí být
-            string minipost = string.Format("\r\n--" + sufix + "\r\nContent-Disposition:  form-data; name=\"user\";\r\n\r\n{0}", m_sLogin);
+            string minipost = string.Format("\r\n--" + boundary + "\r\nContent-Disposition:  form-data; name=\"user\";\r\n\r\n{0}", m_sLogin);
             byte[] minipost_Ar = Encoding.UTF8.GetBytes(minipost);
             sRequestStream.Write(minipost_Ar, 0, minipost_Ar.Length);
             // Heslo - tady diakritika nesmí být
-            minipost = string.Format("\r\n--" + sufix + "\r\nContent-Disposition:  form-data; name=\"password\";\r\n\r\n{0}", m_sPwd);
+            minipost = string.Format("\r\n--" + boundary + "\r\nContent-Disposition:  form-data; name=\"password\";\r\n\r\n{0}", m_sPwd);
             minipost_Ar = Encoding.UTF8.GetBytes(minipost);
             sRequestStream.Write(minipost_Ar, 0, minipost_Ar.Length);
             // Kontrola duplic 
             if (kontrolaDuplic)
             {
-                minipost = string.Format("\r\n--" + sufix + "\r\nContent-Disposition:  form-data; name=\"duplicita\";\r\n\r\n{0}", "1");
+                minipost = string.Format("\r\n--" + boundary + "\r\nContent-Disposition:  form-data; name=\"duplicita\";\r\n\r\n{0}", "1");
                 minipost_Ar = Encoding.UTF8.GetBytes(minipost);
                 sRequestStream.Write(minipost_Ar, 0, minipost_Ar.Length);
             }
@@ -1068,18 +1068,18 @@ namespace Telvovio.Tools.DopisOnline
 
                                         // Pozice 
                                         cestaXML = "pozice";
-                                        XmlNode nPozice = n.SelectSingleNode(cestaXML);
-                                        if (nPozice != null)
+                                        XmlNode nSoubor = n.SelectSingleNode(cestaXML);
+                                        if (nSoubor != null)
                                         {
-                                            souborInfo.Pozice = short.Parse(nPozice.InnerText);
+                                            souborInfo.Pozice = short.Parse(nSoubor.InnerText);
                                         }
 
                                         // Typ tisku 
                                         cestaXML = "typtisku";
-                                        nPozice = n.SelectSingleNode(cestaXML);
-                                        if (nPozice != null)
+                                        nSoubor = n.SelectSingleNode(cestaXML);
+                                        if (nSoubor != null)
                                         {
-                                            souborInfo.TypTisku = short.Parse(nPozice.InnerText);
+                                            souborInfo.TypTisku = short.Parse(nSoubor.InnerText);
                                         }
                                         retObj.Soubory.Add(souborInfo);
                                     }
@@ -1142,7 +1142,7 @@ namespace Telvovio.Tools.DopisOnline
             catch (Exception exp)
             {
                 // Network and HTTP failures are reported with the URL and login, not the password.
-                throw new GException(24513006, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513006, 24513003, exp, url, m_sLogin);
             }
             finally
             {
@@ -1168,32 +1168,32 @@ namespace Telvovio.Tools.DopisOnline
             Log.Debug("PrehledZasilek() - START");
 
             // Initialize our collection
-            List<GZasilkaInfo> m_allEntriesCollection = new List<GZasilkaInfo>();
+            List<GZasilkaInfo> allEntriesCollection = new List<GZasilkaInfo>();
 
-            string m_sDate = "";
-            string m_sIDzasilky = "";
-            string m_sGenerovatStavy = "";
+            string sDate = "";
+            string sIDzasilky = "";
+            string sGenerovatStavy = "";
 
             // The date is sent as yyyyMMdd (four-digit year, two-digit month and day), and the id
             // is trimmed.
             if (!datumPodani.IsNull)
             {
-                m_sDate = datumPodani.BaseValue.ToString("yyyyMMdd");
+                sDate = datumPodani.BaseValue.ToString("yyyyMMdd");
             }
             if (!idZasilky.IsNullOrEmpty)
             {
-                m_sIDzasilky = idZasilky.BaseValueTrimmed;
+                sIDzasilky = idZasilky.BaseValueTrimmed;
             }
 
             // detail=0 is sent only when states are not wanted. When they are wanted, the
             // parameter is left out and the server returns states.
             if (!generovatStavy) //stav
             {
-                m_sGenerovatStavy = "&detail=0";
+                sGenerovatStavy = "&detail=0";
             }
             // At least one of date or shipment id must be given, otherwise the server has nothing
             // to filter on.
-            if ((m_sDate.Length + m_sIDzasilky.Length) == 0)
+            if ((sDate.Length + sIDzasilky.Length) == 0)
             {
                 throw new GNonFatalException(24513014, 24513009);
             }
@@ -1203,11 +1203,11 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Create a URI depending on the service type
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.PrehledZasilek);
+            string url = CreateUrl(DopisOnlineMethodsEnum.PrehledZasilek);
             // It will create web request
             // Create a new WebReqeust defualt
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -1215,7 +1215,7 @@ namespace Telvovio.Tools.DopisOnline
 
             // The values are URL encoded, so '&', '=', '+', '%' and characters outside ASCII reach
             // the server as they are.
-            string postData = string.Format("user={0}&password={1}&zasilka={2}&datum={3}{4}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(m_sIDzasilky), m_sDate, m_sGenerovatStavy);
+            string postData = string.Format("user={0}&password={1}&zasilka={2}&datum={3}{4}", WebUtility.UrlEncode(m_sLogin), WebUtility.UrlEncode(m_sPwd), WebUtility.UrlEncode(sIDzasilky), sDate, sGenerovatStavy);
             Log.Debug("PrehledZasilek() REQUEST:\n" + PostDataProLog(postData));
 
             // After URL encoding the form is plain ASCII.
@@ -1251,7 +1251,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513015, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513015, 24513003, exp, url, m_sLogin);
             }
             finally
             {
@@ -1467,7 +1467,7 @@ namespace Telvovio.Tools.DopisOnline
 
                             zasilkaInfo.Operace.Add(operaceInfo);
                         }
-                        m_allEntriesCollection.Add(zasilkaInfo);
+                        allEntriesCollection.Add(zasilkaInfo);
                     }
                 }
                 else if (Root.Name == "chyba")
@@ -1501,7 +1501,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             Log.Debug("PrehledZasilek() - END");
 
-            return m_allEntriesCollection;
+            return allEntriesCollection;
         }
 
         /// <summary>
@@ -1520,12 +1520,12 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Create URL
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.PodaciListek);
+            string url = CreateUrl(DopisOnlineMethodsEnum.PodaciListek);
 
             // It will create web request
             // Create a new WebReqeust defualt
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -1580,7 +1580,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513022, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513022, 24513003, exp, url, m_sLogin);
             }
             finally
             {
@@ -1611,12 +1611,12 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Create URL
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.Ciselnik);
+            string url = CreateUrl(DopisOnlineMethodsEnum.Ciselnik);
 
             // It will create web request
             // Create a new WebReqeust defualt
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -1660,14 +1660,14 @@ namespace Telvovio.Tools.DopisOnline
             {
                 // '{0}' - API Error
                 // '{1}' - An user login
-                throw new GException(24513016, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513016, 24513003, exp, url, m_sLogin);
             }
             finally
             {
                 RequestToSend = null;
             }
 
-            string StavChyby = "/";
+            string cestaXML = "/";
             // Po obdržení odpovědi vyhodnocení co se provedlo
             try
             {
@@ -1678,9 +1678,9 @@ namespace Telvovio.Tools.DopisOnline
                 if (Root.Name == "ciselniky")
                 {
                     // Odpověď
-                    StavChyby = "ciselniky";
+                    cestaXML = "ciselniky";
                     // Every child must have kod, sluzby, popis, popis2, kategorie_zasilky and eu.
-                    // A missing one fails into the generic format error reported with StavChyby.
+                    // A missing one fails into the generic format error reported with cestaXML.
                     foreach (XmlNode node in Root.ChildNodes)
                     {
                         XmlNode nKod = node.SelectSingleNode("kod");
@@ -1694,7 +1694,7 @@ namespace Telvovio.Tools.DopisOnline
                 }
                 else if (Root.Name == "chyba")
                 {
-                    StavChyby = "chyba";
+                    cestaXML = "chyba";
                     XmlNode nKod = Root.SelectSingleNode("kod");
                     XmlNode nPopis = Root.SelectSingleNode("popis");
                     string errMsg = string.Format(m_sUnifiedErrStatusFmt, nKod.InnerText, nPopis.InnerText);
@@ -1714,7 +1714,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513019, 24513005, exp, DopisOnlineMethodsEnum.Ciselnik.ToString(), StavChyby);
+                throw new GException(24513019, 24513005, exp, DopisOnlineMethodsEnum.Ciselnik.ToString(), cestaXML);
             }
             Log.Debug("CiselnikTypu() - END");
 
@@ -1736,12 +1736,12 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Create URL
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.Storno);
+            string url = CreateUrl(DopisOnlineMethodsEnum.Storno);
 
             // It will create web request
             // Create a new WebReqeust defualt
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -1782,14 +1782,14 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513017, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513017, 24513003, exp, url, m_sLogin);
             }
             finally
             {
                 RequestToSend = null;
             }
 
-            string StavChyby = "dataroot/stav";
+            string cestaXML = "dataroot/stav";
             // Po obdržení odpovědi vyhodnocení co se provedlo
             try
             {
@@ -1800,15 +1800,15 @@ namespace Telvovio.Tools.DopisOnline
 
                 // Any stav other than "0" is a server refusal. A missing stav is treated as an
                 // unexpected format.
-                XmlNode StavTeg = Root.SelectSingleNode("stav");
-                XmlNode PopisTeg = Root.SelectSingleNode("popis");
-                if (StavTeg != null)
+                XmlNode nStav = Root.SelectSingleNode("stav");
+                XmlNode nPopis = Root.SelectSingleNode("popis");
+                if (nStav != null)
                 {
-                    if (StavTeg.InnerText != "0")
+                    if (nStav.InnerText != "0")
                     {
-                        StavChyby = "dataroot/popis";
+                        cestaXML = "dataroot/popis";
                         // popis is assumed to be present whenever stav is non-zero.
-                        string errMsg = string.Format(m_sUnifiedErrStatusFmt, StavTeg.InnerText, PopisTeg.InnerText);
+                        string errMsg = string.Format(m_sUnifiedErrStatusFmt, nStav.InnerText, nPopis.InnerText);
                         throw new GNonFatalException(24513058, 24513006, DopisOnlineMethodsEnum.Storno.ToString(), errMsg);
                     }
                 }
@@ -1826,7 +1826,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513018, 24513005, exp, DopisOnlineMethodsEnum.Storno.ToString(), StavChyby);
+                throw new GException(24513018, 24513005, exp, DopisOnlineMethodsEnum.Storno.ToString(), cestaXML);
             }
             Log.Debug("StornoZasilky() - END");
         }
@@ -1844,10 +1844,10 @@ namespace Telvovio.Tools.DopisOnline
 
             string sResponse = "";
 
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.Vyhodnoceni);
+            string url = CreateUrl(DopisOnlineMethodsEnum.Vyhodnoceni);
 
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -1889,7 +1889,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513075, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513075, 24513003, exp, url, m_sLogin);
             }
             finally
             {
@@ -1897,7 +1897,7 @@ namespace Telvovio.Tools.DopisOnline
             }
 
             GVyhodnoceniResponse retObj = null;
-            string StavChyby = "/";
+            string cestaXML = "/";
             string nodeXML = "";
             // Po obdržení odpovědi vyhodnocení co se provedlo
             try
@@ -1913,7 +1913,7 @@ namespace Telvovio.Tools.DopisOnline
                     Log.Debug("VyhodnoceniZasilky() - dataroot");
                     retObj = new GVyhodnoceniResponse();
 
-                    StavChyby = "/dataroot/";
+                    cestaXML = "/dataroot/";
                     Log.Debug("VyhodnoceniZasilky() - podaci_cislo");
 
                     // Číslo podacího lístku
@@ -1939,7 +1939,7 @@ namespace Telvovio.Tools.DopisOnline
                         // 0..n možných nedoručení
                         foreach (XmlNode nodeNedoruc in n.ChildNodes)
                         {
-                            StavChyby = "/dataroot/vyhodnoceni/duvod_nedoruceni/";
+                            cestaXML = "/dataroot/vyhodnoceni/duvod_nedoruceni/";
 
                             nodeXML = "@id";
                             int duvodNedorucid = int.Parse(nodeNedoruc.Attributes["id"].Value);
@@ -1961,7 +1961,7 @@ namespace Telvovio.Tools.DopisOnline
                     }
 
                     // Kód adresáta
-                    StavChyby = "/dataroot/";
+                    cestaXML = "/dataroot/";
                     // n is reused for each lookup, so the value left over from the loop above is
                     // never read after this point.
                     Log.Debug("VyhodnoceniZasilky() - carovy_kod_adresata");
@@ -1990,7 +1990,7 @@ namespace Telvovio.Tools.DopisOnline
                     n = Root.SelectSingleNode(nodeXML);
                     foreach (XmlNode nodeSoubor in n.ChildNodes)
                     {
-                        StavChyby = "/dataroot/soubory/soubor/";
+                        cestaXML = "/dataroot/soubory/soubor/";
                         Log.Debug("VyhodnoceniZasilky() - soubor");
 
                         nodeXML = "@mimeType";
@@ -2016,7 +2016,7 @@ namespace Telvovio.Tools.DopisOnline
                 else if (Root.Name == "chyba")
                 {
                     Log.Debug("VyhodnoceniZasilky() - chyba");
-                    StavChyby = "/chyba";
+                    cestaXML = "/chyba";
                     XmlNode nKod = Root.SelectSingleNode("kod");
                     XmlNode nPopis = Root.SelectSingleNode("popis");
                     string errMsg = string.Format(m_sUnifiedErrStatusFmt, nKod.InnerText, nPopis.InnerText);
@@ -2048,7 +2048,7 @@ namespace Telvovio.Tools.DopisOnline
             {
                 Log.Debug("VyhodnoceniZasilky() - Exception - {0}", exp.Message);
 
-                throw new GException(24513078, 24513005, exp, DopisOnlineMethodsEnum.Vyhodnoceni.ToString(), StavChyby + nodeXML);
+                throw new GException(24513078, 24513005, exp, DopisOnlineMethodsEnum.Vyhodnoceni.ToString(), cestaXML + nodeXML);
             }
             Log.Debug("VyhodnoceniZasilky() - END");
 
@@ -2075,12 +2075,12 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Create URL
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.HkpStavZasilky);
+            string url = CreateUrl(DopisOnlineMethodsEnum.HkpStavZasilky);
 
             // It will create web request
             // Create a new WebReqeust defualt
             IGHttpClientFactory cf = GServiceCatalog.Mediate<IGHttpClientFactory>();
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -2124,7 +2124,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513089, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513089, 24513003, exp, url, m_sLogin);
             }
             finally
             {
@@ -2298,7 +2298,7 @@ namespace Telvovio.Tools.DopisOnline
 
 
             // Create URL
-            string Url1 = CreateUrl(DopisOnlineMethodsEnum.HkpStazeniSkenu);
+            string url = CreateUrl(DopisOnlineMethodsEnum.HkpStazeniSkenu);
 
             // --- POST static content to remote URL
             // -------------------------------------
@@ -2310,7 +2310,7 @@ namespace Telvovio.Tools.DopisOnline
             // This sets a process-wide ServicePointManager default, so every later request in the
             // process is also sent without Expect: 100-continue.
             ServicePointManager.Expect100Continue = false;
-            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(Url1, this);
+            HttpWebRequest RequestToSend = (HttpWebRequest)cf.CreateWebRequest(url, this);
 
             // Set some forms to here
             RequestToSend.ContentType = "application/x-www-form-urlencoded";
@@ -2352,7 +2352,7 @@ namespace Telvovio.Tools.DopisOnline
             }
             catch (Exception exp)
             {
-                throw new GException(24513094, 24513003, exp, Url1, m_sLogin);
+                throw new GException(24513094, 24513003, exp, url, m_sLogin);
             }
             finally
             {
@@ -2591,28 +2591,28 @@ namespace Telvovio.Tools.DopisOnline
 
                     // An invalid proxy address throws UriFormatException, which the catch wraps
                     // with the proxy server and user.
-                    Uri Proxi = new Uri(m_sProxyServer);
-                    if (Proxi == null)
+                    Uri proxyUri = new Uri(m_sProxyServer);
+                    if (proxyUri == null)
                     {
                         throw new Exception("Chybná konfigurace proxy : " + m_sProxyServer);
                     }
 
-                    WebProxy ShoudBeProxy = new WebProxy(Proxi);
+                    WebProxy proxy = new WebProxy(proxyUri);
                     // Mode 1 uses the configured proxy user and password. Every other non-zero
                     // mode uses the process default credentials.
                     if (m_nTypAuth == 1)
                     {
                         Log.Debug("HkpStavZasilky() Nastavení proxy - TypAuth == 1");
 
-                        ShoudBeProxy.Credentials = new NetworkCredential(m_sProxyUser, m_sProxyPasswd);
-                        return ShoudBeProxy;
+                        proxy.Credentials = new NetworkCredential(m_sProxyUser, m_sProxyPasswd);
+                        return proxy;
                     }
                     else
                     {
                         Log.Debug("HkpStavZasilky() Nastavení proxy - TypAuth == 2");
 
-                        ShoudBeProxy.Credentials = CredentialCache.DefaultCredentials;
-                        return ShoudBeProxy;
+                        proxy.Credentials = CredentialCache.DefaultCredentials;
+                        return proxy;
                     }
                 }
                 catch (Exception exp)
