@@ -643,7 +643,7 @@ namespace Telvovio.Tools.DopisOnline.Proxy {
 		/// Each GString is created with the maximum length of its value. The posting number, for
 		/// example, holds at most 13 characters.
 		/// </summary>
-		GString m_sKodObjednaky = new GString(20);
+		GString m_sKodObjednavky = new GString(20);
 		GString m_sPodaciCislo = new GString(13);
 		GString m_sPodaciPosta = new GString(100);
 		GDate m_DatumPodani = new GDate();
@@ -666,8 +666,8 @@ namespace Telvovio.Tools.DopisOnline.Proxy {
 		/// Kód objednávky na ODESAnet.
 		/// </summary>
 		public GString IdZasilky {
-			get { return m_sKodObjednaky; }
-			set { m_sKodObjednaky = value; }
+			get { return m_sKodObjednavky; }
+			set { m_sKodObjednavky = value; }
 		}
 		/// <summary>
 		/// Podací číslo.
